@@ -1,0 +1,17 @@
+using System;
+
+namespace BelreNor
+{
+    public class MetaDataException : Exception
+    {
+        public MetaDataException ()
+        {
+        }
+
+        public MetaDataException (string message)
+            : base(message)
+        {
+
+        }
+    }
+}
