@@ -42,9 +42,9 @@ namespace CHeaderParser
         /// </summary>
         public void Run(string[] args)
         {
-            // Switch keys are lowercased, and by default the values are too, so "--file=Foo.H"
-            // arrives here as "foo.h".
-            Dictionary<string, string> switches = new Switches().DiscoverSwitches(args);
+            // Switch keys are lowercased; the values are kept as typed, so "--file=Foo.H" is
+            // looked up as "Foo.H".
+            Dictionary<string, string> switches = new Switches().DiscoverSwitches(args, false);
             // This must run before the indexing below, because "file" and "output" are read
             // without a ContainsKey check.
             sanity_check(switches);

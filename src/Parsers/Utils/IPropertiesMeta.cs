@@ -1,0 +1,9 @@
+namespace BelreNor.Parsers.Utils
+{
+    /// <summary>
+    /// Marks getter and setter detection results.
+    /// </summary>
+    public interface IPropertiesMeta
+    {
+    }
+}
