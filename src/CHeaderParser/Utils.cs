@@ -59,8 +59,8 @@ namespace CHeaderParser
             foreach (var pair in header.GetterSetterPairs)
             {
                 contents.Add("    :" + pair.Name + ":");
-                contents.Add("        :getter: " + pair.Getter.Name);
-                contents.Add("        :setter: " + pair.Setter.Name);
+                contents.Add("        :getter: " + pair.Getter.Function.Name);
+                contents.Add("        :setter: " + pair.Setter.Function.Name);
             }
             contents.Add("");
 

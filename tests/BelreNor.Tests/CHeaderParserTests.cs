@@ -43,7 +43,7 @@ namespace BelreNor.Tests
                 "    :motor_isRunning:", "        :returns: bool", "        :params:",
                 "",
                 ":properties:",
-                "    :motor_Speed:", "        :getter: motor_Speed", "        :setter: motor_Speed",
+                "    :motor_Speed:", "        :getter: motor_getSpeed", "        :setter: motor_setSpeed",
                 "",
                 ":services:", "    :motor_stop:",
                 "",
