@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using BelreNor.RubyRunner;
+using SystemWrapper.Diagnostics;
+using Xunit;
+
+namespace BelreNor.Tests
+{
+    public class UnityRunnerGeneratorTests : IDisposable
+    {
+        private readonly string _dir = Directory.CreateTempSubdirectory("UnityRunner").FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        private static string FindGeneratorScript()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "stubs", "unity", "generate_test_runner.rb")))
+                dir = dir.Parent;
+            return Path.Combine(dir.FullName, "stubs", "unity", "generate_test_runner.rb");
+        }
+
+        [Fact]
+        public void GenerateRunner_WritesARunnerCallingEachTest()
+        {
+            string testFile = Path.Combine(_dir, "motor_test.c");
+            string runnerFile = Path.Combine(_dir, "motor_runner.c");
+            File.WriteAllText(testFile, "#include \"unity.h\"\nvoid test_start(void)\n{\n}\nvoid test_stop(void)\n{\n}\n");
+
+            new UnityRunnerGenerator(new RubyScriptRunner(new ProcessWrap()))
+                .GenerateRunner(testFile, FindGeneratorScript(), runnerFile, new[] { "cexception" }, new[] { "motor.h", "mock_door.h" });
+
+            string runner = File.ReadAllText(runnerFile);
+            Assert.Contains("RUN_TEST(test_start);", runner);
+            Assert.Contains("RUN_TEST(test_stop);", runner);
+            Assert.Contains("#include \"motor.h\"", runner);
+            Assert.Contains("#include \"mock_door.h\"", runner);
+        }
+
+        [Fact]
+        public void GenerateRunner_MissingTestFile_ThrowsWithTheScriptsMessage()
+        {
+            string testFile = Path.Combine(_dir, "missing_test.c");
+
+            var error = Assert.Throws<ArtifactGenerationException>(() =>
+                new UnityRunnerGenerator(new RubyScriptRunner(new ProcessWrap()))
+                    .GenerateRunner(testFile, FindGeneratorScript(), Path.Combine(_dir, "runner.c"), new string[] { }));
+
+            Assert.Contains("missing_test.c", error.Message);
+        }
+    }
+}
