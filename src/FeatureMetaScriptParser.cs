@@ -41,13 +41,12 @@ namespace BelreNor
             var found_scripts = new List<FeatureMetaScript>();
             foreach (var raw_script in raw_scripts)
             {
-                var lines = raw_script.Split(Environment.NewLine.ToCharArray());
+                var lines = raw_script.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                 if (lines.Length == 0)
                     continue;
 
-                // The first line of a block is the feature name and the trimmed remaining lines
-                // are its content. With CRLF, text right after the start token forms that first
-                // line.
+                // Empty lines are dropped, so the first line left is the feature name and the
+                // trimmed remaining lines are its content.
                 var target_feature_name = lines[0].Trim();
                 lines = lines.Skip(1).ToArray();
 
@@ -72,20 +71,21 @@ namespace BelreNor
             for (int i = 0; i < found_scripts.Count; i++)
             {
                 var current_script = found_scripts[i];
-                // Only later entries are searched for a match, and the name comparison here
-                // ignores case.
-                var matching_script = FindMatch(current_script.TargetName, found_scripts, i + 1);
+                // The scripts merged so far are searched for an earlier one of the same name, and
+                // the name comparison here ignores case.
+                var matching_script = FindMatch(current_script.TargetName, merged_scripts, 0);
                 if (matching_script != null)
                 {
                     var list = new List<string>();
-                    list.AddRange(current_script.Content);
                     list.AddRange(matching_script.Content);
+                    list.AddRange(current_script.Content);
 
-                    // This combined script is assigned only to the local variable. The list holds
-                    // current_script unchanged.
-                    matching_script = new FeatureMetaScript(current_script.TargetName, list.ToArray());
+                    // The combined script takes the earlier one's place, so its lines stay in
+                    // source order.
+                    merged_scripts[merged_scripts.IndexOf(matching_script)] = new FeatureMetaScript(matching_script.TargetName, list.ToArray());
                 }
-                merged_scripts.Add(current_script);
+                else
+                    merged_scripts.Add(current_script);
             }
 
             return merged_scripts;

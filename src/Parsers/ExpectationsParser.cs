@@ -147,9 +147,9 @@ namespace BelreNor.Parsers
 						quote_indicies.Push(start_index++);
 					}
 					
-					// Needs more than two quotes on the line. The text between the last two quotes
-					// is taken. A line with exactly one quoted string is ignored.
-					if(quote_indicies.Count > 2) {
+					// Needs two quotes or more on the line. The text between the last two quotes
+					// is taken.
+					if(quote_indicies.Count >= 2) {
 						
 						int index1 = quote_indicies.Pop(), index2 = quote_indicies.Pop();
 						// index1 is the last quote and index2 the one before it. The substring
