@@ -28,7 +28,7 @@ namespace BelreNor
             // Lowercasing both sides makes the comparison case-insensitive, and it works only
             // because every file path is lowercased the same way.
             root = root.ToLower().Trim();
-            glob = glob.ToLower().Trim();
+            glob = glob.ToLower().Trim().Replace('\\', Path.DirectorySeparatorChar);
             string original_glob = glob;
 
             bool startGlob = false;
@@ -51,9 +51,10 @@ namespace BelreNor
             if (!string.IsNullOrEmpty(glob.Trim()))
             {
                 // The extension is removed from the pattern so that it lines up with file paths,
-                // which are stripped the same way below. For example "src\*.c" becomes "src\*".
-                glob = Path.GetDirectoryName(glob) + "\\" + Path.GetFileNameWithoutExtension(glob);
-                glob = glob.Trim(new char[] { '\\', ' ' });
+                // which are stripped the same way below. For example "src\*.c" becomes "src\*". A
+                // '\' in the pattern stands for this machine's folder separator.
+                glob = Path.GetDirectoryName(glob) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(glob);
+                glob = glob.Trim(new char[] { Path.DirectorySeparatorChar, ' ' });
             }
 
             string[] globs_in_glob = glob.Split(new char[] { '*' }, StringSplitOptions.RemoveEmptyEntries);
@@ -74,8 +75,8 @@ namespace BelreNor
                 if (root != string.Empty)
                     trim_files = trim_files.Replace(root, "").Replace("\\\\", "\\");
 
-                trim_files = Path.GetDirectoryName(trim_files) + "\\" + Path.GetFileNameWithoutExtension(trim_files);
-                trim_files = trim_files.Trim(new char[] { '\\' }).ToLower();
+                trim_files = Path.GetDirectoryName(trim_files) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(trim_files);
+                trim_files = trim_files.Trim(new char[] { Path.DirectorySeparatorChar }).ToLower();
 
                 // Several fragments must appear in order. Each search starts at the previous hit,
                 // so for "a*b" the "b" must follow the "a".
@@ -85,7 +86,7 @@ namespace BelreNor
                     int idx = 0;
                     for (int x = 0; x < globs_in_glob.Length && match_found; x++)
                     {
-                        if (globs_in_glob[x] == "\\")
+                        if (globs_in_glob[x] == Path.DirectorySeparatorChar.ToString())
                             continue;
 
                         idx = trim_files.IndexOf(globs_in_glob[x], lastidx < 0 ? 0 : lastidx);

@@ -35,12 +35,13 @@ namespace BelreNor
                 string command = paths[i].Trim();
                 bool toBeRemoved = command.StartsWith("-");
 
-                // Every leading and trailing '-' is stripped, so "--x" and "-x" both become "x".
-                string path = command = command.Trim(new char[] { '-' });
+                // Every leading and trailing '-' is stripped, so "--x" and "-x" both become "x". A
+                // '\' or '/' stands for this machine's folder separator.
+                string path = command = command.Trim(new char[] { '-' }).Replace('\\', Path.DirectorySeparatorChar);
 
                 if (path.Contains("*"))
                 {
-                    var parts = path.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+                    var parts = path.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
                     path = string.Empty;
                     string str_has_glob = string.Empty;
                     bool dirHasGlob = false;
@@ -57,10 +58,10 @@ namespace BelreNor
                             globLevel++;
                         }
                         else
-                            path += test + "\\";
+                            path += test + Path.DirectorySeparatorChar;
                     }
 
-                    path = Path.Combine(root, path).Trim(new char[] { '\\' });
+                    path = Path.Combine(root, path).Trim(new char[] { '\\' }).TrimEnd(Path.DirectorySeparatorChar);
 
                     // The base folder itself is always included alongside the matches.
                     currentPaths.Add(path);
