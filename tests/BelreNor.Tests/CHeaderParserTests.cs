@@ -4,24 +4,12 @@ using Xunit;
 
 namespace BelreNor.Tests
 {
-    public class CHeaderParserTests : IDisposable
+    public class CHeaderParserTests : TempFolderTest
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "CHeaderParser" + Guid.NewGuid().ToString("N"), "Headers");
-
-        public CHeaderParserTests()
-        {
-            Directory.CreateDirectory(_dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(Path.GetDirectoryName(_dir), true);
-        }
-
         [Fact]
         public void Main_WritesTheHeaderAsYaml()
         {
-            File.WriteAllText(Path.Combine(_dir, "Motor.h"),
+            Write("Headers/Motor.h",
                 "#ifndef MOTOR_H\n#define MOTOR_H\n" +
                 "u8 motor_getSpeed(void);\n" +
                 "void motor_setSpeed(u8 speed);\n" +
@@ -29,9 +17,9 @@ namespace BelreNor.Tests
                 "const char *motor_name(void);\n" +
                 "#define motor_isRunning() (running)\n" +
                 "#endif\n");
-            string output = Path.Combine(_dir, "Motor.yml");
+            string output = At("Headers/Motor.yml");
 
-            CHeaderParser.Bootloader.Main(new[] { "--file=Motor.h", "--output=" + output, "--paths=" + _dir });
+            CHeaderParser.Bootloader.Main(new[] { "--file=Motor.h", "--output=" + output, "--paths=" + At("Headers") });
 
             Assert.Equal(0, Environment.ExitCode);
             Assert.Equal(new[] {

@@ -6,15 +6,8 @@ using Xunit;
 
 namespace BelreNor.Tests
 {
-    public class UnityRunnerGeneratorTests : IDisposable
+    public class UnityRunnerGeneratorTests : TempFolderTest
     {
-        private readonly string _dir = Directory.CreateTempSubdirectory("UnityRunner").FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(_dir, true);
-        }
-
         private static string FindGeneratorScript()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
@@ -26,9 +19,8 @@ namespace BelreNor.Tests
         [Fact]
         public void GenerateRunner_WritesARunnerCallingEachTest()
         {
-            string testFile = Path.Combine(_dir, "motor_test.c");
-            string runnerFile = Path.Combine(_dir, "motor_runner.c");
-            File.WriteAllText(testFile, "#include \"unity.h\"\nvoid test_start(void)\n{\n}\nvoid test_stop(void)\n{\n}\n");
+            string runnerFile = At("motor_runner.c");
+            string testFile = Write("motor_test.c", "#include \"unity.h\"\nvoid test_start(void)\n{\n}\nvoid test_stop(void)\n{\n}\n");
 
             new UnityRunnerGenerator(new RubyScriptRunner(new ProcessWrap()))
                 .GenerateRunner(testFile, FindGeneratorScript(), runnerFile, new[] { "cexception" }, new[] { "motor.h", "mock_door.h" });
@@ -43,11 +35,11 @@ namespace BelreNor.Tests
         [Fact]
         public void GenerateRunner_MissingTestFile_ThrowsWithTheScriptsMessage()
         {
-            string testFile = Path.Combine(_dir, "missing_test.c");
+            string testFile = At("missing_test.c");
 
             var error = Assert.Throws<ArtifactGenerationException>(() =>
                 new UnityRunnerGenerator(new RubyScriptRunner(new ProcessWrap()))
-                    .GenerateRunner(testFile, FindGeneratorScript(), Path.Combine(_dir, "runner.c"), new string[] { }));
+                    .GenerateRunner(testFile, FindGeneratorScript(), At("runner.c"), new string[] { }));
 
             Assert.Contains("missing_test.c", error.Message);
         }
