@@ -54,6 +54,11 @@ namespace BelreNor
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(TargetName);
+        }
+
         public override string ToString()
         {
             string contents = string.Empty;

@@ -41,7 +41,7 @@ namespace BelreNor
             var found_scripts = new List<FeatureMetaScript>();
             foreach (var raw_script in raw_scripts)
             {
-                var lines = raw_script.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                var lines = raw_script.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 if (lines.Length == 0)
                     continue;
 

@@ -48,8 +48,13 @@ namespace BelreNor
             // This is also true when the glob has no star at either end, so a plain pattern
             // matches by substring.
             bool bothGlobs = endGlob == startGlob;
+            string extension_only = string.Empty;
             if (!string.IsNullOrEmpty(glob.Trim()))
             {
+                // A pattern that is only an extension, such as "*.cpp", would be left empty, so
+                // it matches the files of that extension instead.
+                if (Path.GetFileNameWithoutExtension(glob) == string.Empty)
+                    extension_only = Path.GetExtension(glob);
                 // The extension is removed from the pattern so that it lines up with file paths,
                 // which are stripped the same way below. For example "src\*.c" becomes "src\*". A
                 // '\' in the pattern stands for this machine's folder separator.
@@ -70,6 +75,9 @@ namespace BelreNor
                 if (!trim_files.StartsWith(root))
                     continue;
 
+                if (extension_only != string.Empty && Path.GetExtension(trim_files) != extension_only)
+                    continue;
+
                 // Removes every occurrence of root, not just the leading one, and then collapses
                 // doubled separators.
                 if (root != string.Empty)
@@ -78,7 +86,7 @@ namespace BelreNor
                 trim_files = Path.GetDirectoryName(trim_files) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(trim_files);
                 trim_files = trim_files.Trim(new char[] { Path.DirectorySeparatorChar }).ToLower();
 
-                // Several fragments must appear in order. Each search starts at the previous hit,
+                // Several fragments must appear in order. Each search starts after the previous hit,
                 // so for "a*b" the "b" must follow the "a".
                 if (globs_in_glob.Length > 1)
                 {
@@ -94,7 +102,7 @@ namespace BelreNor
                             idx == -1)
                             match_found = false;
 
-                        lastidx = idx;
+                        lastidx = idx + globs_in_glob[x].Length;
                     }
                     if (!match_found)
                         continue;

@@ -87,11 +87,11 @@ namespace BelreNor
                             bool bothSides = endsWith & startsWith;
                             var trim = str_has_glob.Trim(new char[] { '*', '\\' });
                             foreach (var dir in dirs)
-                                if (bothSides && Path.GetFileNameWithoutExtension(dir).ToLower().Contains(trim.ToLower()))
+                                if (bothSides && Path.GetFileName(dir).ToLower().Contains(trim.ToLower()))
                                     currentPaths.Add(dir);
                                 else if (startsWith && dir.ToLower().EndsWith(trim.ToLower()))
                                     currentPaths.Add(dir);
-                                else if (endsWith && Path.GetFileNameWithoutExtension(dir).ToLower().StartsWith(trim.ToLower()))
+                                else if (endsWith && Path.GetFileName(dir).ToLower().StartsWith(trim.ToLower()))
                                     currentPaths.Add(dir);
                         }
                     }

@@ -52,8 +52,7 @@ namespace BelreNor
         {
             foreach (string path in paths)
             {
-                // Replace changes every ".h" in the name, not just the extension.
-                var cFilePath = Path.Combine(path, file.Replace(".h", ".c"));
+                var cFilePath = Path.Combine(path, Path.ChangeExtension(file, ".c"));
 
                 if (_file.Exists(cFilePath))
                     return cFilePath;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 
 namespace BelreNor
 {
@@ -21,7 +22,7 @@ namespace BelreNor
 
             foreach (var linked in sourceLinks)
             {
-                formattedList.Add("  <" + itemName + " Include=\"" + linked.Replace("\\\\", "\\").Replace("//", "/") + "\" />");
+                formattedList.Add("  <" + itemName + " Include=\"" + SecurityElement.Escape(linked.Replace("\\\\", "\\").Replace("//", "/")) + "\" />");
             }
 
             formattedList.Add("</ItemGroup>");

@@ -69,8 +69,7 @@ namespace BelreNor.Features
 
         public override int GetHashCode()
         {
-            // Reference-based hash while Equals is value-based.
-            return base.GetHashCode();
+            return HashCode.Combine(Name, MetaFile, FeatureFile);
         }
 
         public override string ToString()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Security;
 
 namespace BelreNor.Flavours
 {
@@ -54,7 +55,7 @@ namespace BelreNor.Flavours
 				if(flavourLines[0][0] != '#') throw new FormatException("Flavours does not adhere to expected format");
 				
 				// Drops the '#' to get the item name. For example, "#fast" gives Include="fast".
-				string lineStart = "    <Flavours Include=\"" + flavourLines[0].Substring(1, flavourLines[0].Length-1) + "\">";
+				string lineStart = "    <Flavours Include=\"" + SecurityElement.Escape(flavourLines[0].Substring(1, flavourLines[0].Length-1)) + "\">";
 				string lineBody = "      <Directives>";
 
 				for(int i = 1; i < flavourLines.Length; i++) {

@@ -331,8 +331,10 @@ namespace BelreNor.Parsers
                         int end_ml_comment = source_code.IndexOf("*/", index);
                         int end_of_line = source_code.IndexOf(Environment.NewLine, index);
                         
+                        // An unclosed comment runs to the end of the text: the copy below stops
+                        // two characters after end_ml_comment.
                         if (end_ml_comment < 0)
-                            end_ml_comment = source_code.Length;
+                            end_ml_comment = source_code.Length - 2;
 
                         // With no line break left, end_of_line is placed just past the comment end
                         // so that the same-line test below can still pass.

@@ -117,8 +117,7 @@ namespace BelreNor.Parsers
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// Reference hash, not consistent with the value-based Equals.
-			return base.GetHashCode();
+			return HashCode.Combine(ReturnType, Name);
 		}
 		
 		/// <summary>

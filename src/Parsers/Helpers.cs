@@ -47,9 +47,8 @@ namespace BelreNor.Parsers
 		{
 			var words = new List<string>();
 			words.AddRange(line.Split(whitespace_chars, StringSplitOptions.RemoveEmptyEntries));
-			// Nothing is skipped when skip_index is 1 or less, so an index of 1 keeps all words. A
-			// value larger than the word count throws.
-			if(skip_index > 1) words.RemoveRange(0, skip_index);
+			// The first skip_index words are removed. A value larger than the word count throws.
+			if(skip_index > 0) words.RemoveRange(0, skip_index);
 			return words;
 		}
 

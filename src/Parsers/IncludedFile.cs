@@ -99,8 +99,7 @@ namespace BelreNor.Parsers
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// Reference hash, not consistent with the value-based Equals.
-			return base.GetHashCode();	
+			return HashCode.Combine(FileName, RawLine, Metadata);
 		}
 		#endregion
 	}

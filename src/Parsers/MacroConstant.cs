@@ -113,7 +113,7 @@ namespace BelreNor.Parsers
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return HashCode.Combine(Name, Value, RawDefinition);
 		}
 
 		/// <summary>

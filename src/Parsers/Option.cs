@@ -130,9 +130,8 @@ namespace BelreNor.Parsers
 
         public override int GetHashCode()
         {
-            // Reference-based hash while Equals is value-based, so equal Options can land in
-            // different hash buckets.
-            return base.GetHashCode();
+            // Hashes the key and values that Equals compares, ignoring case as it does.
+            return HashCode.Combine(Key.ToLower(), ValueCompounded.ToLower());
         }
 
         public override string ToString()

@@ -48,8 +48,7 @@ namespace BelreNor.Parsers
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// Uses the reference hash even though Equals compares by value.
-			return base.GetHashCode();
+			return HashCode.Combine(Name, ExpectedResult, ExpectedMessage);
 		}
 
 		/// <summary>

@@ -21,7 +21,7 @@ namespace BelreNor.Parsers
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return System.HashCode.Combine(RawDefinition);
 		}
 	}
 }

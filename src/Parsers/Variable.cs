@@ -127,7 +127,7 @@ namespace BelreNor.Parsers
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return HashCode.Combine(Name, TypeWithQualifiersAndPointers);
 		}
 
 		public override string ToString()

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Threading.Tasks;
 using SystemInterface.Diagnostics;
 
 namespace BelreNor.RubyRunner
@@ -65,18 +66,20 @@ namespace BelreNor.RubyRunner
 			// Only the milliseconds argument is used. For example, 5000 gives 5 seconds.
 			var TimeSpanForTimeout = new TimeSpan(0,0,0,0, Timeout);
 			var TicksSpanForTimeout = TimeSpanForTimeout.Ticks;
+			// Output is read while the script runs, so a script that prints more than the
+			// redirected pipe holds does not block before it exits.
+			var StandardOutTask = _process.StandardOutput.ReadToEndAsync();
+			var StandardErrorTask = _process.StandardError.ReadToEndAsync();
 			// Busy-waits until exit, polling the clock with no sleep between checks.
 			while(!_process.HasExited)
 			{
 				// On timeout, HandleScriptTimeout throws, which ends the loop.
 				if(HasProcessTimedOut(StartTicksForProcess, TicksSpanForTimeout))
-					HandleScriptTimeout();
+					HandleScriptTimeout(StandardOutTask, StandardErrorTask);
 			}
 			
-			// Output is read only after the process has exited. A script that fills the redirected
-			// pipe can block before it exits, and then only the timeout ends it.
-			StandardOutContentsGatheredFromScript = _process.StandardOutput.ReadToEnd();
-			StandardErrorContentsGatheredFromScript = _process.StandardError.ReadToEnd();
+			StandardOutContentsGatheredFromScript = StandardOutTask.Result;
+			StandardErrorContentsGatheredFromScript = StandardErrorTask.Result;
 		}
 		#endregion
 		
@@ -96,13 +99,13 @@ namespace BelreNor.RubyRunner
 			return (System.DateTime.Now.Ticks - startTime) > timeOutTicks;
 		}
 		
-		void HandleScriptTimeout()
+		void HandleScriptTimeout(Task<string> StandardOutTask, Task<string> StandardErrorTask)
 		{
 			// Kills the process first, then collects any partial output before throwing.
 			_process.Kill();
 			
-			StandardOutContentsGatheredFromScript = _process.StandardOutput.ReadToEnd();
-			StandardErrorContentsGatheredFromScript = _process.StandardError.ReadToEnd();
+			StandardOutContentsGatheredFromScript = StandardOutTask.Result;
+			StandardErrorContentsGatheredFromScript = StandardErrorTask.Result;
 			
 			throw new RubyScriptRunnerException("Script Timed Out");
 		}

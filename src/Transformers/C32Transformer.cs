@@ -89,8 +89,8 @@ namespace BelreNor.Transformers
         }
 
         /// <summary>
-        /// Parses "file:line:col: kind: message". Line and column fall back to 1 when they are not
-        /// numeric.
+        /// Parses "file:line:col: kind: message" or "file:line: kind: message". Line and column fall
+        /// back to 1 when they are not numeric.
         /// </summary>
         private static ToolTranscript ParseLine(string line)
         {
@@ -175,7 +175,11 @@ namespace BelreNor.Transformers
                 line_no = trimmed_line.Substring(idxPos + 1, thirdCol - idxPos - 1);
                 if (!int.TryParse(line_no, out  parsed))
                 {
+                    // No column number: the kind follows the line number, as in
+                    // "main.c:10: error: message".
                     transcript.ColumnNumber = 1;
+                    fourthCol = thirdCol;
+                    thirdCol = idxPos;
                 }
                 else
                 {

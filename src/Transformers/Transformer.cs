@@ -58,9 +58,8 @@ namespace BelreNor.Transformers
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// This is the reference hash, so two transcripts that are Equal can still hash
-			// differently. Hash-based collections will not treat them as duplicates.
-			return base.GetHashCode();
+			// Hashes what Equals compares, with the same case-insensitive file name and message.
+			return HashCode.Combine(Filename?.ToLower(), LineNumber, ColumnNumber, Message?.ToLower(), Type);
 		}
 	}
 	

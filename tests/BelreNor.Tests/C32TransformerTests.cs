@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BelreNor.Transformers;
 using Xunit;
@@ -15,13 +16,16 @@ namespace BelreNor.Tests
             transformer.ParseOutput(new[] {
                 "main.c:10:5: error: 'speed' undeclared",
                 "main.c:12:1: warning: unused variable 'x'",
+                "main.c:14: warning: implicit declaration of 'stop'",
                 ":0:: warning: Compiler option (Optimize for size) ignored due to an invalid license",
                 "motor.h:3:6: note: declared here",
                 "   in expansion of macro 'MOTOR'" }, true);
 
             var error = Assert.Single(transformer.Errors);
             Assert.Equal(new ToolTranscript { Filename = "main.c", LineNumber = 10, ColumnNumber = 5, Message = "'speed' undeclared", Type = ToolTranscriptType.Error }, error);
-            Assert.Equal("unused variable 'x'", Assert.Single(transformer.Warnings).Message);
+            Assert.Contains(new ToolTranscript { Filename = "MAIN.C", LineNumber = 10, ColumnNumber = 5, Message = "'speed' undeclared", Type = ToolTranscriptType.Error }, new HashSet<ToolTranscript>(transformer.Errors));
+            Assert.Equal(new[] { "unused variable 'x'", "implicit declaration of 'stop'" }, transformer.Warnings.Select(w => w.Message));
+            Assert.Equal(14, transformer.Warnings[1].LineNumber);
             Assert.Equal("declared here" + Environment.NewLine + "in expansion of macro 'MOTOR'", Assert.Single(transformer.Messages).Message);
         }
 

@@ -25,6 +25,7 @@ namespace BelreNor.Tests
 
             Assert.Equal(expected, expectations);
             Assert.Equal(expected, TestCaseExpectation.FromStringArray(expectations.Select(e => e.ToString()).ToArray()));
+            Assert.Equal(expected.Length, expected.Concat(expectations).Distinct().Count());
         }
     }
 }

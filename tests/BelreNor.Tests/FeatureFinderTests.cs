@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using BelreNor.Features;
 using SystemWrapper.IO;
@@ -36,11 +37,15 @@ namespace BelreNor.Tests
             string motor = Write("features/motor/motor.cpp", "");
             string lampMeta = Write("features/lamp/meta.c", "");
             Write("features/lamp/notes.txt", "");
+            string gate = Write("features/gate/gate.cpp", "");
+            Write("features/gate/meta.c", "");
             Write("features/_shared/shared.c", "");
 
             var features = _finder.FindByFolderConvention(At("features"), "meta.c", "cpp");
 
-            Assert.Equal(3, features.Count);
+            Assert.Equal(4, features.Count);
+            Assert.Equal(new Feature("gate", "", gate), FeatureFinder.FindFeature(features, "gate"));
+            Assert.Contains(new Feature("door", door, ""), new HashSet<Feature>(features));
             Assert.Equal(new Feature("door", door, ""), FeatureFinder.FindFeature(features, "door"));
             Assert.Equal(new Feature("motor", "", motor), FeatureFinder.FindFeature(features, "motor"));
             Assert.Equal(new Feature("lamp", lampMeta, ""), FeatureFinder.FindFeature(features, "lamp"));

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using BelreNor.Parsers;
 using Xunit;
 
@@ -17,6 +19,15 @@ namespace BelreNor.Tests
 
             Assert.Equal("motor.h", Assert.Single(mocks).FileName);
             Assert.Equal("--ignore=motor_init;motor_stop;", MetadataParser.ParseFromString("MOTOR.H", configs));
+            Assert.Contains(new Option("IGNORE", "Motor_Init;Motor_Stop;"), new HashSet<Option>(Assert.Single(mocks).Options));
+        }
+
+        [Fact]
+        public void UnclosedBlockCommentAfterAnInclude_ListsTheIncludes()
+        {
+            var includes = _parser.GetIncludedFileListWithMetadata("#include \"mock_door.h\"\n#include \"mock_lamp.h\" /* --ignore=lamp_on\n\nvoid test_lamp(void)\n{\n}\n");
+
+            Assert.Equal(new[] { "mock_door.h", "mock_lamp.h" }, includes.Select(i => i.FileName));
         }
 
         [Fact]

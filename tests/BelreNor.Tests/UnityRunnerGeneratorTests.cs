@@ -33,6 +33,16 @@ namespace BelreNor.Tests
         }
 
         [Fact]
+        public void Run_ScriptPrintingMoreThanThePipeHolds_ReturnsAllItsOutput()
+        {
+            var runner = new RubyScriptRunner(new ProcessWrap());
+
+            runner.Run(Write("loud.rb", "print 'x' * 200000"), "", 5000);
+
+            Assert.Equal(200000, runner.StandardOutContentsGatheredFromScript.Length);
+        }
+
+        [Fact]
         public void GenerateRunner_MissingTestFile_ThrowsWithTheScriptsMessage()
         {
             string testFile = At("missing_test.c");

@@ -42,7 +42,7 @@ namespace BelreNor.Parsers.Utils
                 return new GetterMeta(n, n, camel_cased, function, true);
             }
             // Format: GetNameGet.
-            else if (name.EndsWith("get") && char.IsUpper(name[name.Length - 3]) && name.Length > 3)
+            else if (name.EndsWith("Get") && char.IsUpper(name[name.Length - 3]) && name.Length > 3)
             {
                 string n = name.Substring(0, name.Length - 3);
                 return new GetterMeta(n, n, true, function, true);

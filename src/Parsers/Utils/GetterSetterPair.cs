@@ -73,7 +73,7 @@ namespace BelreNor.Parsers.Utils
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashCode.Combine(Name, ShortName);
         }
 
         public override string ToString()

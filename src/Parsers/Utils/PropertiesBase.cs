@@ -50,8 +50,7 @@ namespace BelreNor.Parsers.Utils
 
         public override int GetHashCode()
         {
-            // Reference-based hash while Equals is value-based.
-            return base.GetHashCode();
+            return HashCode.Combine(Name, ShortName);
         }
 
         public IPropertiesMeta Match(FunctionPrototype function)

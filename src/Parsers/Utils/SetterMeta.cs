@@ -47,7 +47,7 @@ namespace BelreNor.Parsers.Utils
                 return new SetterMeta(n, n, camel_cased, function, true);
             }
             // Format: SetNameSet.
-            else if (name.EndsWith("set") && char.IsUpper(name[name.Length - 3]) && name.Length > 3)
+            else if (name.EndsWith("Set") && char.IsUpper(name[name.Length - 3]) && name.Length > 3)
             {
                 string n = name.Substring(0, name.Length - 3);
                 return new SetterMeta(n, n, true, function, true);
